@@ -6,6 +6,7 @@ using Ixdalin.Cryptography.Interfaces;
 using Ixdalin.Intrusion.Sdk.Integration.CommandHandlers;
 using Ixdalin.Intrusion.Sdk.Integration.EventHandlers;
 using Ixdalin.Intrusion.Sdk.Integration.Services.Events;
+using Ixdalin.Intrusion.Sdk.Integration.Services.EventTypes;
 using Ixdalin.Intrusion.Sdk.Integration.Services.PanelAreas;
 using Ixdalin.Intrusion.Sdk.Integration.Services.PanelPoints;
 using Ixdalin.Intrusion.Sdk.Integration.Services.Panels;
@@ -59,6 +60,10 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Infrastructure.AutofacModules
             builder.RegisterType<EventParser>()
                 .As<IEventParser>()
                 .InstancePerLifetimeScope();
+
+            builder.RegisterType<EventTypeProvider>()
+                .As<IEventTypeProvider>()
+                .SingleInstance();
 
             builder.RegisterType<SdkPanelAreaService>()
                 .As<ISdkPanelAreaService>();
