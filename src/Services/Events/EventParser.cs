@@ -74,12 +74,12 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Services.Events
                 var begin = span.IndexOf(' ');
                 var end = span.IndexOf(',');
 
-                // The slice length is end - 1, counted from begin rather than from zero. If begin
-                // plus end - 1 runs past the span, the slice throws and the catch returns the raw
-                // msg.
+                // The slice runs from the first space (or the start) up to the first comma. A comma
+                // before that start makes the slice throw and the catch returns the raw msg.
+                var start = begin > 0 ? begin : 0;
                 span = end < 0
-                    ? span.Slice(begin > 0 ? begin : 0)
-                    : span.Slice(begin > 0 ? begin : 0, end - 1);
+                    ? span.Slice(start)
+                    : span.Slice(start, end - start);
 
                 return span.Trim().ToString();
             }
