@@ -15,33 +15,24 @@ public class CommandTests
     /// <summary>
     /// Asks the handlers in turn, as a host does: the first non-null answer counts.
     /// </summary>
+    private static async Task<T> FirstAnswerAsync<T>(TestHost host, System.Func<ICommandHandler, Task<T>> ask) where T : class
+    {
+        foreach (var handler in host.Container.Resolve<IEnumerable<ICommandHandler>>())
+        {
+            if (await ask(handler) is { } answer)
+            {
+                return answer;
+            }
+        }
+
+        return null;
+    }
+
     private static async Task<List<CommandHandlerResult>> RunAsync(TestHost host, string commandTypeId, params string[] deviceIds)
-    {
-        foreach (var handler in host.Container.Resolve<IEnumerable<ICommandHandler>>())
-        {
-            var results = await handler.HandleCommandAsync(commandTypeId, deviceIds);
-            if (results != null)
-            {
-                return results.ToList();
-            }
-        }
+        => (await FirstAnswerAsync(host, x => x.HandleCommandAsync(commandTypeId, deviceIds)))?.ToList();
 
-        return null;
-    }
-
-    private static async Task<CommandHandlerResult> RunAsync(TestHost host, string commandTypeId, string deviceId)
-    {
-        foreach (var handler in host.Container.Resolve<IEnumerable<ICommandHandler>>())
-        {
-            var result = await handler.HandleCommandAsync(commandTypeId, deviceId);
-            if (result != null)
-            {
-                return result;
-            }
-        }
-
-        return null;
-    }
+    private static Task<CommandHandlerResult> RunAsync(TestHost host, string commandTypeId, string deviceId)
+        => FirstAnswerAsync(host, x => x.HandleCommandAsync(commandTypeId, deviceId));
 
     [Fact]
     public async Task Sync_time_goes_onto_the_bus_for_each_panel()
