@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using Autofac;
 using Ixdalin.Intrusion.Ace.Integration.Models;
+using Ixdalin.Intrusion.Sdk.Integration.EventHandlers;
+using Ixdalin.Intrusion.Sdk.Integration.Models;
 using Ixdalin.Security.Sdk.Dtos;
 using Ixdalin.Security.Sdk.Enumerations;
 using Ixdalin.Security.Sdk.Messages;
@@ -14,7 +18,8 @@ public class MessageTests
     [Fact]
     public async Task Panel_state_messages_give_their_event_and_state()
     {
-        using var host = new TestHost();
+        var declining = new DecliningHandler();
+        using var host = new TestHost(builder => builder.RegisterInstance(declining).As<IEventMessageHandler>());
         var p1 = await host.ConnectAsync("P1");
         var cases = new (PanelMessageBase Message, string EventTypeId, string Key, string Value)[]
         {
@@ -37,6 +42,8 @@ public class MessageTests
             var ev = Assert.Single(host.Broker.Events);
             Assert.Equal((eventTypeId, "P1"), (ev.EventTypeId, ev.DeviceId));
         }
+
+        Assert.Equal(0, declining.Calls);
     }
 
     [Fact]
@@ -165,8 +172,29 @@ public class MessageTests
         Assert.All(host.Broker.States, x => Assert.Equal("A1", x.EntityId));
         Assert.All(host.Broker.Events, x => Assert.Equal("A1", x.AreaId));
 
+        // Another panel's session loads its own areas within the timeout.
+        var p2 = await host.ConnectAsync("P2");
+        host.Send(p2, new AreaArmStateEvent { AreaNumber = 1, NewAreaArmState = AreaArmingStates.AreaOn });
+        host.WaitForState("B1", "INTRUSION_AREA", "AREA_ON");
+
         host.Options.ContextCacheTimeoutInSeconds = 0;
         host.Send(p1, new AreaArmStateEvent { AreaNumber = 3, NewAreaArmState = AreaArmingStates.AreaOn });
         host.WaitForState("A3", "INTRUSION_AREA", "AREA_ON");
+    }
+}
+
+/// <summary>
+/// A host's handler that takes no message; it counts the calls it gets all the same.
+/// </summary>
+internal sealed class DecliningHandler : IEventMessageHandler
+{
+    public int Calls;
+
+    public bool CanHandle(PanelMessageBase message) => false;
+
+    public Task HandleAsync(ControlPanelContext context, PanelMessageBase message)
+    {
+        Interlocked.Increment(ref Calls);
+        return Task.CompletedTask;
     }
 }

@@ -29,6 +29,10 @@ public class PanelConnectionTests
         Assert.Equal("D1", online.DivisionId);
         Assert.Equal("P1", host.WaitForEvent(EventTypeConstants.EventTypeId_PanelOnline).DeviceId);
         Assert.Contains(host.Bus, x => x is SyncPanelTimeCommand && x.SessionId == session.SessionId);
+
+        // A second connect to the same panel keeps the stored session and ends the new SDK session.
+        Assert.Same(session, await host.Container.Resolve<IControlPanelService>().ConnectToPanelAsync(TestHost.Credential("P1")));
+        Assert.False(host.Container.Resolve<SessionManager>().IsSessionConnected(session.SessionId + 1));
     }
 
     [Fact]

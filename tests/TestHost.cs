@@ -51,11 +51,12 @@ internal sealed class RecordingBroker : IStatePublisher, IEventPublisher
 /// <summary>
 /// Builds the container as a host does: the module plus the host's own registrations, with two
 /// panels in the Ace stand-in. P1 holds areas A1 (1) and A2 (2), points PT1 (1, in A1) and PT2
-/// (2, in A2) and the user Us-7; P2 holds area B1 (1).
+/// (2, in A2) and the user Us-7; P2 holds area B1 (1). A host's own registrations, if given,
+/// come before the module's.
 /// </summary>
 internal sealed class TestHost : IDisposable
 {
-    public TestHost()
+    public TestHost(Action<ContainerBuilder> register = null)
     {
         Ace.Areas.AddRange(new[]
         {
@@ -71,6 +72,7 @@ internal sealed class TestHost : IDisposable
         Ace.Users.Add(new AcePanelUser { PanelId = "P1", UserName = "Us-7", PersonId = "PER7", FirstName = "Ada", LastName = "Stone", PersonNo = "7", PersonDivisionId = "D1" });
 
         var builder = new ContainerBuilder();
+        register?.Invoke(builder);
         builder.RegisterModule<SdkIntegrationModule>();
         builder.RegisterGeneric(typeof(NullLogger<>)).As(typeof(ILogger<>));
         builder.RegisterInstance(Options);

@@ -196,7 +196,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.EventHandlers
                 // The event type id is built from the alarm type name in upper case; a type with
                 // no matching provider entry is logged and skipped, and the remaining alarms are
                 // still published.
-                var eventTypeId = $"AREA.ALARM.{alarm.AlarmType.ToString().ToUpper()}";
+                var eventTypeId = $"AREA.ALARM.{alarm.AlarmType.ToString().ToUpperInvariant()}";
                 var eventType = _eventTypeProvider.GetEventType(eventTypeId);
                 if (eventType == null)
                 {

@@ -148,9 +148,9 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Services.Panels
 
                 var context = await _contextFactory.CreateAsync(SessionId, Credential);
 
-                // All handlers get the same context; one failure is logged but does not stop the
-                // others.
-                await Task.WhenAll(_eventHandlers.Select(eventHandler => eventHandler.HandleAsync(context, message)));
+                // The handlers that accept the message get the same context; one failure is logged
+                // but does not stop the others.
+                await Task.WhenAll(_eventHandlers.Where(eventHandler => eventHandler.CanHandle(message)).Select(eventHandler => eventHandler.HandleAsync(context, message)));
             }
             catch (Exception ex)
             {

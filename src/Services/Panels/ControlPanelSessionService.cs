@@ -77,9 +77,13 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Services.Panels
             // The SDK assigns the session id that later matches the bus messages.
             var sessionId = _sessionManager.InitializeSession(profile, null);
             var session = _panelSessionFactory(credential, sessionId);
-            // The result is ignored, so a second connect for the same panel creates a live session
-            // that is not stored in the repository.
-            _sessionRepository.AddSession(session);
+            // A panel keeps its stored session: a second connect ends the new SDK session and
+            // returns the stored one.
+            if (!_sessionRepository.AddSession(session))
+            {
+                session.Dispose();
+                return _sessionRepository.GetSessionByPanelId(credential.PanelId);
+            }
 
             // Offline is published before connecting, so consumers start from a known state until
             // the panel reports a connection.
