@@ -70,7 +70,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
             }
 
             // The single point goes through the shared builder as a one-element list.
-            return this.HandleAreaCommand(commandTypeId, session.SessionId, point.ExternId);
+            return this.HandlePointCommand(commandTypeId, session.SessionId, point.ExternId);
         }
 
         public async Task<System.Collections.Generic.IEnumerable<CommandHandlerResult>> HandleCommandAsync(string commandTypeId, System.Collections.Generic.IEnumerable<string> deviceIds)
@@ -94,16 +94,16 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
 
             var result = new System.Collections.Generic.List<CommandHandlerResult>();
             // Results are produced one per panel, so their count can differ from deviceIds.
-            foreach (var panelIdAndPointIds in groupedByPanelId.Select(x => new
+            foreach (var panelIdAndPointNumbers in groupedByPanelId.Select(x => new
             {
                 PanelId = x.Key,
-                PointIds = x.Select(y => y.ExternId).ToList(),
+                PointNumbers = x.Select(y => y.ExternId).ToList(),
             }))
             {
-                var session = _sessionRepository.GetSessionByPanelId(panelIdAndPointIds.PanelId);
+                var session = _sessionRepository.GetSessionByPanelId(panelIdAndPointNumbers.PanelId);
                 if (session == null)
                 {
-                    string msg = $"Can't find a panel session for panel id: {panelIdAndPointIds.PanelId}, requested by command type: {commandTypeId}";
+                    string msg = $"Can't find a panel session for panel id: {panelIdAndPointNumbers.PanelId}, requested by command type: {commandTypeId}";
                     result.Add(CommandHandlerResult.Error(msg, 400));
                     continue;
                 }
@@ -114,32 +114,31 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
                     continue;
                 }
 
-                result.Add(HandleAreaCommand(commandTypeId, session.SessionId, panelIdAndPointIds.PointIds));
+                result.Add(HandlePointCommand(commandTypeId, session.SessionId, panelIdAndPointNumbers.PointNumbers));
             }
 
             return result;
         }
 
-        private CommandHandlerResult HandleAreaCommand(string commandTypeId, int sessionId, int pointId)
+        private CommandHandlerResult HandlePointCommand(string commandTypeId, int sessionId, int pointNumber)
         {
-            System.Collections.Generic.List<int> pointIds = new System.Collections.Generic.List<int> { pointId };
-            return HandleAreaCommand(commandTypeId, sessionId, pointIds);
+            return HandlePointCommand(commandTypeId, sessionId, new System.Collections.Generic.List<int> { pointNumber });
         }
 
         /// <summary>
         /// Sends one command for all given points to the panel.
         /// </summary>
-        private CommandHandlerResult HandleAreaCommand(string commandTypeId, int sessionId, System.Collections.Generic.List<int> pointIds)
+        private CommandHandlerResult HandlePointCommand(string commandTypeId, int sessionId, System.Collections.Generic.List<int> pointNumbers)
         {
             // Only bypass and unbypass are mapped; any other point-prefixed type returns NotFound.
             PanelMessageBase command;
             switch (commandTypeId)
             {
                 case CommandTypeConstants.CommandTypeId_Bypass:
-                    command = new BypassPointsCommand(sessionId, pointIds);
+                    command = new BypassPointsCommand(sessionId, pointNumbers);
                     break;
                 case CommandTypeConstants.CommandTypeId_UnBypass:
-                    command = new UnbypassPointsCommand(sessionId, pointIds);
+                    command = new UnbypassPointsCommand(sessionId, pointNumbers);
                     break;
                 default:
                     command = null;
