@@ -99,16 +99,16 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
             var result = new System.Collections.Generic.List<CommandHandlerResult>();
             // Results are per panel, not per device id, so the count and order of results need not
             // match deviceIds. An empty input gives an empty list.
-            foreach (var panelIdAndAreaIds in groupedByPanelId.Select(x => new
+            foreach (var panelIdAndAreaNumbers in groupedByPanelId.Select(x => new
             {
                 PanelId = x.Key,
-                AreaIds = x.Select(y => y.ExternId).ToList(),
+                AreaNumbers = x.Select(y => y.ExternId).ToList(),
             }))
             {
-                var session = _sessionRepository.GetSessionByPanelId(panelIdAndAreaIds.PanelId);
+                var session = _sessionRepository.GetSessionByPanelId(panelIdAndAreaNumbers.PanelId);
                 if (session == null)
                 {
-                    string msg = $"Can't find a panel session for panel id: {panelIdAndAreaIds.PanelId}, requested by command type: {commandTypeId}";
+                    string msg = $"Can't find a panel session for panel id: {panelIdAndAreaNumbers.PanelId}, requested by command type: {commandTypeId}";
                     result.Add(CommandHandlerResult.Error(msg, 400));
                     continue;
                 }
@@ -119,21 +119,21 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
                     continue;
                 }
 
-                result.Add(HandleAreaCommand(commandTypeId, session.SessionId, panelIdAndAreaIds.AreaIds));
+                result.Add(HandleAreaCommand(commandTypeId, session.SessionId, panelIdAndAreaNumbers.AreaNumbers));
             }
 
             return result;
         }
 
-        private CommandHandlerResult HandleAreaCommand(string commandTypeId, int sessionId, int areaId)
+        private CommandHandlerResult HandleAreaCommand(string commandTypeId, int sessionId, int areaNumber)
         {
-            return HandleAreaCommand(commandTypeId, sessionId, new System.Collections.Generic.List<int> { areaId });
+            return HandleAreaCommand(commandTypeId, sessionId, new System.Collections.Generic.List<int> { areaNumber });
         }
 
         /// <summary>
         /// Sends one command for all given areas to the panel.
         /// </summary>
-        private CommandHandlerResult HandleAreaCommand(string commandTypeId, int sessionId, System.Collections.Generic.List<int> areaIds)
+        private CommandHandlerResult HandleAreaCommand(string commandTypeId, int sessionId, System.Collections.Generic.List<int> areaNumbers)
         {
             // Each command type maps to one message, and the four arming variants and disarm share
             // ArmAreasCommand, differing only in the AreaCommands mode.
@@ -141,28 +141,28 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
             switch (commandTypeId)
             {
                 case CommandTypeConstants.CommandTypeId_ActivateBell:
-                    command = new ActivateBellsCommand(sessionId, areaIds);
+                    command = new ActivateBellsCommand(sessionId, areaNumbers);
                     break;
                 case CommandTypeConstants.CommandTypeId_SilenceBell:
-                    command = new SilenceBellsCommand(sessionId, areaIds);
+                    command = new SilenceBellsCommand(sessionId, areaNumbers);
                     break;
                 case CommandTypeConstants.CommandTypeId_ResetSensors:
-                    command = new ResetSensorsCommand(sessionId, areaIds);
+                    command = new ResetSensorsCommand(sessionId, areaNumbers);
                     break;
                 case CommandTypeConstants.CommandTypeId_DisarmArea:
-                    command = new ArmAreasCommand(sessionId, areaIds, AreaCommands.Disarm, true);
+                    command = new ArmAreasCommand(sessionId, areaNumbers, AreaCommands.Disarm, true);
                     break;
                 case CommandTypeConstants.CommandTypeId_AllOnInstant:
-                    command = new ArmAreasCommand(sessionId, areaIds, AreaCommands.ArmAllOnInstant, true);
+                    command = new ArmAreasCommand(sessionId, areaNumbers, AreaCommands.ArmAllOnInstant, true);
                     break;
                 case CommandTypeConstants.CommandTypeId_AllOnDelay:
-                    command = new ArmAreasCommand(sessionId, areaIds, AreaCommands.ArmAllOnDelay, true);
+                    command = new ArmAreasCommand(sessionId, areaNumbers, AreaCommands.ArmAllOnDelay, true);
                     break;
                 case CommandTypeConstants.CommandTypeId_PartOnInstant:
-                    command = new ArmAreasCommand(sessionId, areaIds, AreaCommands.ArmPartlyOnInstant, true);
+                    command = new ArmAreasCommand(sessionId, areaNumbers, AreaCommands.ArmPartlyOnInstant, true);
                     break;
                 case CommandTypeConstants.CommandTypeId_PartOnDelay:
-                    command = new ArmAreasCommand(sessionId, areaIds, AreaCommands.ArmPartlyOnDelay, true);
+                    command = new ArmAreasCommand(sessionId, areaNumbers, AreaCommands.ArmPartlyOnDelay, true);
                     break;
                 default:
                     command = null;
