@@ -80,7 +80,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.CommandHandlers
         /// <summary>
         /// Only time sync is mapped. Any other panel-prefixed type returns NotFound.
         /// </summary>
-        private CommandHandlerResult HandlePanelCommand(string commandTypeId, in int sessionId)
+        private CommandHandlerResult HandlePanelCommand(string commandTypeId, int sessionId)
         {
             PanelMessageBase command;
             switch (commandTypeId)
