@@ -112,7 +112,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.EventHandlers
             // Only alarms that were not already present are published as events, but the alarm
             // count state always reflects the whole new list, so it is published even when no new
             // alarm remains.
-            List<Alarm> newAlarms = await ProcessAlarmsAsync(message.NewAlarmList, message.PreviousAlarmList);
+            List<Alarm> newAlarms = await GetNewAlarmsAsync(message.NewAlarmList, message.PreviousAlarmList);
             await this.ProcessAlarmsAsync(context, message.AreaNumber, newAlarms);
 
 
@@ -232,7 +232,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.EventHandlers
         /// published. Example: previous holds one alarm on point 5, new holds that alarm plus one
         /// on point 7; only the point 7 alarm is returned.
         /// </summary>
-        private static Task<List<Alarm>> ProcessAlarmsAsync(IReadOnlyCollection<Alarm> newAlarms, IReadOnlyCollection<Alarm> previousAlarms)
+        private static Task<List<Alarm>> GetNewAlarmsAsync(IReadOnlyCollection<Alarm> newAlarms, IReadOnlyCollection<Alarm> previousAlarms)
         {
             // With either list empty no filtering is needed: an empty previous list makes every
             // new alarm new, and an empty new list yields an empty result.
