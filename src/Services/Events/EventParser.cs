@@ -32,7 +32,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Services.Events
             // event.
             if (ev.AreaNumber == 0)
             {
-                var areaNumber = SearchAreaId(ev);
+                var areaNumber = SearchAreaNumber(ev);
 
                 if (areaNumber != 0)
                 {
@@ -103,7 +103,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Services.Events
             return match.Success ? match.Value : null;
         }
 
-        private int SearchAreaId(EventLogMessageEvent ev)
+        private int SearchAreaNumber(EventLogMessageEvent ev)
         {
             try
             {
@@ -111,7 +111,7 @@ namespace Ixdalin.Intrusion.Sdk.Integration.Services.Events
 
                 // Substring(3) drops the "Ar-" prefix, so "Ar-7" gives 7. A number that overflows
                 // int fails to parse and returns 0, the same as no area.
-                return match.Success ? int.Parse(match.Value.Substring(3) ?? "0") : 0;
+                return match.Success ? int.Parse(match.Value.Substring(3)) : 0;
             }
             catch (Exception e)
             {
