@@ -65,7 +65,8 @@ namespace Ixdalin.Intrusion.Sdk.Integration
         #region point
 
         /// <summary>
-        /// Point ids have to start with this prefix for PointCommandHandler to accept them.
+        /// Point command type ids have to start with this prefix for PointCommandHandler to accept
+        /// them.
         /// </summary>
         public const string PointPrefix = "IPoint_";
 

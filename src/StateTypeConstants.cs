@@ -1,7 +1,7 @@
 namespace Ixdalin.Intrusion.Sdk.Integration;
 
 /// <summary>
-/// Control panel statueIds and their corresponding stateTypeEnums.
+/// Control panel state ids and their corresponding stateTypeEnums.
 /// </summary>
 public static class StateTypeConstants
 {
